@@ -1,5 +1,4 @@
 using YAXLib;
-using BRANELORDevelopment.MyIO;
 
 namespace RoboPropDll
 {

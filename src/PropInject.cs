@@ -45,7 +45,7 @@ namespace RoboPropDll
         {
             // If the section for st is missing from the file, Configs returns no section and the
             // GetInt calls fail.
-            if (st == enSampleType.Protein)
+            if (st == enSampleType.RNA)
             {
                 MountImpalementPos = iniFile.Configs[st.ToString()].GetInt("MountImpalementPos", 550);
                 MountImpalementVelocity = iniFile.Configs[st.ToString()].GetInt("MountImpalementVelocity", 50);

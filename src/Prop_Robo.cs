@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRANELORDevelopment.Instruments;
-using BRANELORDevelopment.MyIO;
 using System.IO;
 using Nini.Config;
 
 using YAXLib;
-using BRANELORDevelopment.Environment;
 
 namespace RoboPropDll
 {
