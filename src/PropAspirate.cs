@@ -18,9 +18,9 @@ namespace RoboPropDll
         /// </summary>
         public void ReadFromIni(IniConfigSource iniFile)
         {
-            PauseAfterAspiration = iniFile.Configs["Aspirate"].GetInt("PauseAfterAspiration", (int)2000);
-            Velocity = iniFile.Configs["Aspirate"].GetInt("Velocity", (int)40000);
-            SurplusVolume = iniFile.Configs["Aspirate"].GetInt("SurplusVolume", (int)50000);
+            PauseAfterAspiration = iniFile.Configs["Aspirate"].GetInt("PauseAfterAspiration", 2000);
+            Velocity = iniFile.Configs["Aspirate"].GetInt("Velocity", 40000);
+            SurplusVolume = iniFile.Configs["Aspirate"].GetInt("SurplusVolume", 50000);
         }
 
         /// <summary>

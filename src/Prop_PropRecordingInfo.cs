@@ -125,10 +125,10 @@ namespace RoboPropDll
             TimestampStop = new DateTime();
 
             HWSampleRate = -1;
-            SampleRateUV = (int) (0);
-            SampleRateUS = (int) (0);
-            SampleRateUC = (int) (0);
-            SampleRateIC = (int) (0);
+            SampleRateUV = 0;
+            SampleRateUS = 0;
+            SampleRateUC = 0;
+            SampleRateIC = 0;
 
             // int.MaxValue marks that no relevant voltage is set, matching
             // LeakSubtractionInfo.HoldingVoltage.

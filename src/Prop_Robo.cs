@@ -101,7 +101,7 @@ namespace RoboPropDll
             public void ReadFromIni(IniConfigSource iniFile)
             {
                 this.iniFile = iniFile;
-                AdjustmentPosition = iniFile.Configs["ZAxis"].GetInt("AdjustmentPositionZ", (int) 0);
+                AdjustmentPosition = iniFile.Configs["ZAxis"].GetInt("AdjustmentPositionZ", 0);
             }
         }
 
@@ -128,12 +128,12 @@ namespace RoboPropDll
 
                 // Only the X and Y of the existing Position are changed, so the saving setter does
                 // not run here and nothing is written back while reading.
-                AdjustmentPosition.X = iniFile.Configs["Carrier"].GetInt("AdjustmentPositionX", (int)123670);
-                AdjustmentPosition.Y = iniFile.Configs["Carrier"].GetInt("AdjustmentPositionY", (int)59203);
+                AdjustmentPosition.X = iniFile.Configs["Carrier"].GetInt("AdjustmentPositionX", 123670);
+                AdjustmentPosition.Y = iniFile.Configs["Carrier"].GetInt("AdjustmentPositionY", 59203);
                 // The stored integer is cast without checking, so values other than 0 and 1 give
                 // an undefined enSpeedSetting.
-                SpeedSetting          = (enSpeedSetting) iniFile.Configs["Carrier"].GetInt("SingleStepSpeed", (int)0);
-                SingleStepMovementTimerInterval = iniFile.Configs["Carrier"].GetInt("SingleStepMovementTimerInterval", (int)100);
+                SpeedSetting          = (enSpeedSetting) iniFile.Configs["Carrier"].GetInt("SingleStepSpeed", 0);
+                SingleStepMovementTimerInterval = iniFile.Configs["Carrier"].GetInt("SingleStepMovementTimerInterval", 100);
             }
 
             private Position adjustmentPosition;
