@@ -170,7 +170,7 @@ namespace RoboPropDll
 
             foreach (LiquidHandlingInfo info in LhInfoValues)
             {
-                if (info.RecordingID != -1)
+                if (info.RecordingID != PropRecordingInfo.INVALID_REC_ID)
                 {
                     break;
                 }

@@ -19,7 +19,7 @@ namespace RoboPropDll
 
         public PropChannel()
         {
-            ID = -1;
+            ID = PropAmplifier.CHID_INVALID;
             SampleRate = 0;
             Range = 0;
             Resolution = 0;

@@ -110,9 +110,9 @@ namespace RoboPropDll
         public PropRecordingInfo()
         {
             // -99 marks a recording info that is not yet linked to any well.
-            WellID = -99;
-            RecordingID = -1;
-            WellRecordingID = -1;
+            WellID = PropWellSampleInfos.IMPOSSIBLE_WELL_ID;
+            RecordingID = INVALID_REC_ID;
+            WellRecordingID = INVALID_REC_ID;
             Group = -1;
             Series = -1;
             RecType = enRecordingType.Unknown;
@@ -137,7 +137,7 @@ namespace RoboPropDll
 
             IsIVCurve = false;
             IVCurveID = -1;
-            FirstLeakRecordingID = -1;
+            FirstLeakRecordingID = INVALID_REC_ID;
 
             LeakSubtractionInfo = new LeakSubtractionInfo();
 

@@ -33,7 +33,7 @@ namespace RoboPropDll
         /// </summary>
         public PropWell()
         {
-            Index = -1;
+            Index = PropWellSampleInfos.INVALID_WELL_ID;
             Recorded = false;
             SelectedForRecording = false;
             IsCurrentlyRecorded = false;

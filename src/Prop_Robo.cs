@@ -167,7 +167,7 @@ namespace RoboPropDll
         /// </summary>
         public PropSample()
         {
-            ID = -1;
+            ID = PropWellSampleInfos.INVALID_SAMPLE_ID;
             UserID = "";
             Name = "";
             Concentration = "";
@@ -237,7 +237,7 @@ namespace RoboPropDll
                 if (Sample.Value.UserID != "")
                     return Sample.Key;
             }
-            return -1;
+            return PropWellSampleInfos.INVALID_SAMPLE_ID;
         }
     }
 }
