@@ -11,10 +11,10 @@ namespace RoboPropDll
         /// </summary>
         public static Boolean IsFormatV1(String rpfFileName)
         {
-            using (StreamReader turboStream = new StreamReader(rpfFileName))
+            using (StreamReader reader = new StreamReader(rpfFileName))
             {
-                String L = turboStream.ReadLine();
-                if (L.StartsWith(@"<?xml version=""1.0"""))
+                String line = reader.ReadLine();
+                if (line.StartsWith(@"<?xml version=""1.0"""))
                     return false;
                 else
                     return true;

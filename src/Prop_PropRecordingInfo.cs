@@ -238,10 +238,10 @@ namespace RoboPropDll
             Int32 maxID = -1;
             foreach (KeyValuePair<Int32, WellRecordingInfos> de in WellRecordings)
             {
-                foreach (PropRecordingInfo roi in de.Value.RecordingInfos)
+                foreach (PropRecordingInfo recInfo in de.Value.RecordingInfos)
                 {
-                    if (roi.IsIVCurve && (roi.IVCurveID > maxID))
-                        maxID = roi.IVCurveID;
+                    if (recInfo.IsIVCurve && (recInfo.IVCurveID > maxID))
+                        maxID = recInfo.IVCurveID;
                 }
             }
             return (maxID + 1);
