@@ -40,7 +40,7 @@ namespace RoboPropDll
         }
 
         /// <summary>
-        /// Integer division: 20000 gives 50 and 3 gives 333. A SampleRate of 0, the default and
+        /// Integer division: 20000 gives 50 and 3 gives 333333. A SampleRate of 0, the default and
         /// what InitChannels sets, throws DivideByZeroException.
         /// </summary>
         public int Tick

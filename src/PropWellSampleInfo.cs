@@ -89,7 +89,7 @@ namespace RoboPropDll
         }
         
         /// <summary>
-        /// The shown code does not enforce this limit.
+        /// Nothing here enforces this limit.
         /// </summary>
         public const int MAX_NUM_SAMPLES_PER_WELL = 4;
         public const int INVALID_SAMPLE_ID = -1;
